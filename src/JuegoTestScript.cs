@@ -107,27 +107,27 @@ public class JuegoTestScript : MonoBehaviour {
 
 		option2.GetComponent<OptionButtonTestScript>().contestacion.text=(string)preguntas[index]["op"+positions[1]];
 		if (positions[1] == 1) {
-			option1.GetComponent<OptionButtonTestScript> ().isCorrect = true;
+			option2.GetComponent<OptionButtonTestScript> ().isCorrect = true;
 			elementoCorrecto = option2;
 		} else {
-			option1.GetComponent<OptionButtonTestScript> ().isCorrect = false;
+			option2.GetComponent<OptionButtonTestScript> ().isCorrect = false;
 		}
 
 
 		option3.GetComponent<OptionButtonTestScript>().contestacion.text=(string)preguntas[index]["op"+positions[2]];
 		if (positions[2] == 1) {
-			option1.GetComponent<OptionButtonTestScript> ().isCorrect = true;
+			option3.GetComponent<OptionButtonTestScript> ().isCorrect = true;
 			elementoCorrecto = option3;
 		} else {
-			option1.GetComponent<OptionButtonTestScript> ().isCorrect = false;
+			option3.GetComponent<OptionButtonTestScript> ().isCorrect = false;
 		}
 
 		option4.GetComponent<OptionButtonTestScript>().contestacion.text=(string)preguntas[index]["op"+positions[3]];
 		if (positions[3] == 1) {
-			option1.GetComponent<OptionButtonTestScript> ().isCorrect = true;
+			option4.GetComponent<OptionButtonTestScript> ().isCorrect = true;
 			elementoCorrecto = option4;
 		} else {
-			option1.GetComponent<OptionButtonTestScript> ().isCorrect = false;
+			option4.GetComponent<OptionButtonTestScript> ().isCorrect = false;
 		}
 
 	}

@@ -19,6 +19,7 @@ public class MainViewScript : MonoBehaviour {
 	public GameObject paginas,index,viewPort,pageContainer,nextGo,prevGo,prefabBtn,botoneraInferior,lupaZoomOut,lupaZoomIn;
 	private Texture2D tex,tex2;
 	public IndexesScript help;
+	public PaginatorInferiorScript paginador;
 	Vector3 touchBegin;
 	Vector3 touchEnd;
 	bool HasMove = false;
@@ -204,6 +205,7 @@ public class MainViewScript : MonoBehaviour {
 		if (pdfDocument.GetPageCount () < 20) {
 			barraSuperior.IsDemoVersion ();
 		}
+		paginador.paintPages (pdfDocument.GetPageCount ());
 		string path = System.IO.Path.Combine(Application.persistentDataPath, GameState.Instance.ActiveUserAge+"_"+GameState.Instance.ActiveUserLanguaje+"/ejercicios.json");
 		if (System.IO.File.Exists(path))
 		{

@@ -34,6 +34,9 @@ public class PaintToolController : MonoBehaviour {
         this.colors32Draw = (Lienzo.GetComponent<Renderer>().material.mainTexture as Texture2D).GetPixels32();
 		Debug.Log("---------------- Cargando textura lienzo.OK.");
 
+        for (int n = 0; n < brushSize * brushSize; n++) {
+            fill.Add(brushColor);
+        }
         viewCamera = tk2dCamera.Instance.GetComponent<Camera>();
         if (viewCamera == null) {
             Debug.Log("No hay camara.");
@@ -46,6 +49,9 @@ public class PaintToolController : MonoBehaviour {
 
             Ray ray = this.viewCamera.ScreenPointToRay(touch.position);
             Debug.Log("SCREENHEIGHT" + Screen.height + "      RAY POSITION : " + ray.GetPoint(0).x + "," + ray.GetPoint(0).y);
+            Draw(ray.GetPoint(0) - Lienzo.position);
+        } else {
+            hasPrevious = false;
         }
     }
 

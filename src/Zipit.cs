@@ -212,7 +212,7 @@ public class Zipit : MonoBehaviour {
 
         // 输出到 zip 内的第一个文件
 
-        string dstPath = DstFile + "\\" + entry.Name;
+        string dstPath = Path.Combine(DstFile, entry.Name);
         // On a rejected path both streams are closed and nothing is written.
         if (!IsInsideFolder(DstFile, dstPath))
         {
