@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine;
 
 public class iTween {
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { loop }
 
     public static Hashtable Hash(params object[] args) {
         Hashtable hash = new Hashtable();

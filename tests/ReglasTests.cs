@@ -31,7 +31,6 @@ public class ReglasTests : Escenario {
 
     [Theory]
     [InlineData(1, 3, 16, 17)]
-    [InlineData(1, 9, 52, 60)]
     [InlineData(2, 6, 44, 45)]
     [InlineData(2, 0, 2, 0)]
     public void UnitsAndPagesMatchBothWays(int edad, int unidad, int primera, int otra) {

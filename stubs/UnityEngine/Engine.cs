@@ -41,11 +41,11 @@ namespace UnityEngine {
             coroutines.Clear(); scenes.Clear(); sceneChanges.Clear(); prefabs.Clear(); Events.Clear(); touches.Clear();
         }
 
-        /// <summary>One frame: Start for new scripts, Update, coroutines, then the scene loads asked for.</summary>
-        public static void Frame(float seconds = 0.02f) {
+        /// <summary>One frame of 0.02 simulated seconds: Start for new scripts, Update, coroutines, then the scene loads asked for.</summary>
+        public static void Frame() {
             frame++;
-            deltaTime = seconds;
-            time += seconds;
+            deltaTime = 0.02f;
+            time += deltaTime;
             List<MonoBehaviour> scripts = Running();
             foreach (MonoBehaviour s in scripts.Where(s => s.awakened && !s.started)) {
                 if (!Live(s)) continue;
@@ -67,9 +67,9 @@ namespace UnityEngine {
             }
         }
 
-        /// <summary>Frames of the given length until the simulated seconds have passed.</summary>
-        public static void Run(float seconds, float frameSeconds = 0.02f) {
-            for (float t = 0; t < seconds - 0.0001f; t += frameSeconds) Frame(frameSeconds);
+        /// <summary>Frames until the simulated seconds have passed.</summary>
+        public static void Run(float seconds) {
+            for (float t = 0; t < seconds - 0.0001f; t += 0.02f) Frame();
         }
 
         static List<MonoBehaviour> Running() =>

@@ -4,7 +4,7 @@ using System;
 using StbImageSharp;
 
 namespace UnityEngine {
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Bilinear, Trilinear }
     public enum RenderTextureFormat { ARGB32 }
 
     public class Texture : Object {

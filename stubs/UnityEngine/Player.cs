@@ -19,7 +19,7 @@ namespace UnityEngine {
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Time {
         public static float deltaTime => Engine.deltaTime;
