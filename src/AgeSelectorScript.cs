@@ -234,6 +234,11 @@ public class AgeSelectorScript : MonoBehaviour {
                     textPanelState.text = www.error;
                 } else {
 
+                    if (AES_Decrypt(www.bytes) == null) {
+                        Debug.LogError("*** ERROR: No se ha podido desencriptar la cadena recibida del servidor.");
+                        userPanelState.SetActive(false);
+                        yield break;
+                    }
                     respuesta = System.Text.Encoding.ASCII.GetString(AES_Decrypt(www.bytes));
                     ProductsData BooksBought = JsonUtility.FromJson<ProductsData>("{\"items\":" + respuesta + "}");
                     Debug.Log("{\"items\":"+respuesta+"}");
@@ -324,8 +329,7 @@ public class AgeSelectorScript : MonoBehaviour {
                 textPanelState.text = Utilities.getLocalizedMessage("ActualizacionTxt");
                 string version = "";
                 WWW www = new WWW("https://updates.example/Lantatra/" + GameState.Instance.ActiveUserLanguaje + "/Book" + i + ".json");
-                do {
-                } while (!www.isDone);
+                yield return www;
                 DBManager db = new DBManager();
                 if (www.error == null) {
                     version = www.text;

@@ -27,6 +27,7 @@ public class ComprobarActualizacionesScript : MonoBehaviour {
         } else { 
             Debug.LogError(www.error);
         }
+        www.Dispose();
         gameObject.SetActive(false);
 
     }

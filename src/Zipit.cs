@@ -99,7 +99,7 @@ public class Zipit : MonoBehaviour {
         // This setting will strip the leading part of the folder path in the entries, to
         // make the entries relative to the starting folder.
         // To include the full path for each entry up to the drive root, assign folderOffset = 0.
-        int folderOffset = folderName.Length + (folderName.EndsWith("\\") ? 0 : 1);
+        int folderOffset = folderName.Length + (folderName.EndsWith("\\") || folderName.EndsWith("/") ? 0 : 1);
 
         CompressFolder(folderName, zipStream, folderOffset);
 
@@ -221,6 +221,7 @@ public class Zipit : MonoBehaviour {
             return;
         }
 
+        Directory.CreateDirectory(Path.GetDirectoryName(dstPath));
         FileStream streamDst = new FileStream(dstPath,
             FileMode.Create, FileAccess.Write);
 

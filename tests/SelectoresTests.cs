@@ -130,6 +130,7 @@ public class SelectoresTests : Escenario {
         File.WriteAllText(json, version);
         GameState.Instance.HasInternet = true;
         Cargar("AgeSelectorScene");
+        Engine.Frame();
         Assert.Equal(guardado, Directory.Exists(Path.Combine(datos, "1_VAL")));
     }
 

@@ -9,12 +9,14 @@ using Xunit;
 public class ZipitTests : Escenario {
     string Ruta(string nombre) => Path.Combine(Path.GetDirectoryName(datos), nombre);
 
-    [Fact]
-    public void AFolderZipsAndExtractsAgain() {
+    [Theory]
+    [InlineData("")]
+    [InlineData("/")]
+    public void AFolderZipsAndExtractsAgain(string barraFinal) {
         Directory.CreateDirectory(Ruta("origen/sub"));
         File.WriteAllText(Ruta("origen/a.txt"), "a");
         File.WriteAllText(Ruta("origen/sub/b.txt"), "b");
-        new GameObject("zip").AddComponent<Zipit>().CreateSample(Ruta("libro.zip"), null, Ruta("origen"));
+        new GameObject("zip").AddComponent<Zipit>().CreateSample(Ruta("libro.zip"), null, Ruta("origen") + barraFinal);
         Zipit.ExtractZipFile(Ruta("libro.zip"), null, Ruta("destino"));
         Assert.Equal(("a", "b"), (File.ReadAllText(Ruta("destino/a.txt")), File.ReadAllText(Ruta("destino/sub/b.txt"))));
     }

@@ -38,6 +38,8 @@ namespace UnityEngine {
         public WWW(string url, WWWForm form) {
             error = "403 Forbidden: the licence server refused the request";
         }
+
+        public void Dispose() { }
     }
 
     public class WWWForm {
