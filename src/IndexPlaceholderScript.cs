@@ -78,17 +78,19 @@ public class IndexPlaceholderScript : MonoBehaviour
         }
 
         PDFRenderer renderer = new PDFRenderer();
-        // Each thumbnail is rendered at 89x128. page+1 assumes an even page count; an odd count
-        // makes the last spread ask for a page past the end.
+        // Each thumbnail is rendered at 89x128. With an odd page count the last spread has no
+        // right page, and page2 stays empty.
         Texture2D tex1 = renderer.RenderPageToTexture(pdfDocument.GetPage(page),89,128);
         tex1.filterMode = FilterMode.Bilinear;
         tex1.anisoLevel = 0;
         page1.texture = tex1;
 
-        Texture2D tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(page+1), 89, 128);
-        tex2.filterMode = FilterMode.Bilinear;
-        tex2.anisoLevel = 0;
-        page2.texture = tex2;
+        if (page + 1 < pdfDocument.GetPageCount()) {
+            Texture2D tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(page+1), 89, 128);
+            tex2.filterMode = FilterMode.Bilinear;
+            tex2.anisoLevel = 0;
+            page2.texture = tex2;
+        }
     }
 
     public void goToPage() {

@@ -56,6 +56,7 @@ public class MainViewScript : MonoBehaviour {
 		foreach (var item in actividades) {
 			DestroyImmediate(item);
 		}
+		actividades.Clear();
 		if (GameState.Instance.ActiveUserAge == 2) {
 			var rec1 = page1.gameObject.GetComponent<RectTransform> ();
 			var rec2 = page2.gameObject.GetComponent<RectTransform> ();
@@ -91,9 +92,13 @@ public class MainViewScript : MonoBehaviour {
 		// shown page number.
 		paitExercicesForPage (GameState.Instance.CurrentPageBookSelected-2, page1.gameObject);
 
-		tex2 = pdfRenderer.RenderPageToTexture (pdfDocument.GetPage (GameState.Instance.CurrentPageBookSelected+1),900,1188);
-		tex2.filterMode = FilterMode.Trilinear;
-		tex2.anisoLevel = 7;
+		// With an odd page count the last spread has no right page; page2 keeps the texture
+		// destroyed above and shows blank.
+		if (GameState.Instance.CurrentPageBookSelected+1 < pdfDocument.GetPageCount ()) {
+			tex2 = pdfRenderer.RenderPageToTexture (pdfDocument.GetPage (GameState.Instance.CurrentPageBookSelected+1),900,1188);
+			tex2.filterMode = FilterMode.Trilinear;
+			tex2.anisoLevel = 7;
+		}
 		page2.texture = tex2;
 		paitExercicesForPage (GameState.Instance.CurrentPageBookSelected+1-2, page2.gameObject);
 		help.getUnitForPage (GameState.Instance.CurrentPageBookSelected);

@@ -291,7 +291,7 @@ public class UpperBarScript : MonoBehaviour
 	}
 
 	public void goToWeb(){
-		Application.OpenURL ("www.zalridor.com/lantatra/");
+		Application.OpenURL ("https://www.zalridor.com/lantatra/");
 	}
 
 	public void goBack(){

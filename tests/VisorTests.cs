@@ -54,9 +54,11 @@ public class VisorTests : Escenario {
         Assert.True(barra.minis[1].GetComponent<Button>().enabled);
     }
 
-    [Fact]
-    public void TheIndexShowsOneThumbnailPerSpreadAndOpensIt() {
-        MainViewScript visor = Abrir(10);
+    [Theory]
+    [InlineData(10)]
+    [InlineData(9)]
+    public void TheIndexShowsOneThumbnailPerSpreadAndOpensIt(int paginas) {
+        MainViewScript visor = Abrir(paginas);
         visor.barraSuperior.touchedIndex(GameObject.Find("indice"));
         Engine.Run(1);
         IndexPlaceholderScript[] miniaturas = Todos<IndexPlaceholderScript>();
@@ -68,6 +70,12 @@ public class VisorTests : Escenario {
         visor.barraSuperior.touchedIndex(GameObject.Find("indice"));
         Assert.Equal(Rgb(0, 176, 163), miniaturas.Single(m => m.pageInit == 4).GetComponent<RawImage>().color);
         Assert.Equal(0f, miniaturas.Single(m => m.pageInit == 0).GetComponent<RawImage>().color.a);
+
+        // The last spread of an odd book has no right page.
+        IndexPlaceholderScript ultima = miniaturas.Single(m => m.pageInit == 8);
+        Assert.Equal(paginas == 10, ultima.page2.texture != null);
+        ultima.goToPage();
+        Assert.Equal("8", visor.p1.text);
     }
 
     [Fact]
@@ -91,7 +99,7 @@ public class VisorTests : Escenario {
         visor.barraSuperior.goTeoria();
         visor.barraSuperior.goToWeb();
         Assert.Contains("url https://s3-eu-west-1.amazonaws.com/seldelin/lantatra/teoria_sir_1/vlc/index.html", Engine.Events);
-        Assert.Contains("url www.zalridor.com/lantatra/", Engine.Events);
+        Assert.Contains("url https://www.zalridor.com/lantatra/", Engine.Events);
 
         visor.barraSuperior.goLeyenda();
         Engine.Frame();
