@@ -26,6 +26,7 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
 
     public List<cartaJuego> instumentos1, instrumentos2, soluciones1,soluciones2;
     private bool bloqueado;
+    private bool corrigiendo;
     private int level;
     private float tiempoMov = 0.5f;
     void Start()
@@ -52,7 +53,8 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
 
     public void reproducir()
     {
-        StartCoroutine(reproducirAsync());
+        if (bloqueado == true) { return; }
+        StartCoroutine("reproducirAsync");
     }
     IEnumerator reproducirAsync()
     {
@@ -398,6 +400,7 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
 
     public void corregir()
     {
+        if (corrigiendo == true) { return; }
         StartCoroutine(corutineCorregir());
         return;
     }
@@ -405,7 +408,8 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
     IEnumerator corutineCorregir()
     {
         bool bien = true;
-        StopCoroutine("playAudioIE");
+        corrigiendo = true;
+        StopCoroutine("reproducirAsync");
 
         bloqueado = true;
         // Checks slots in order. Each wrong slot costs 0.6 + 0.9 seconds and is reset to a
@@ -422,8 +426,8 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
                     yield return new WaitForSeconds(0.6f);
                     placeholders[c].GetComponent<PlaceholderJuegoPreludiScript>().instrumento.sprite = interroganteSpr;
                     placeholders[c].GetComponent<PlaceholderJuegoPreludiScript>().instrumento.SetNativeSize();
-                    placeholders[c].GetComponent<PlaceholderJuegoPreludiScript>().instrumento.color = IndexesScript.getColorJuego1();
-                    placeholders[c].GetComponent<Image>().color = IndexesScript.getColorJuego2();
+                    placeholders[c].GetComponent<PlaceholderJuegoPreludiScript>().instrumento.color = IndexesScript.getColorJuego2();
+                    placeholders[c].GetComponent<Image>().color = IndexesScript.getColorJuego1();
                     placeholders[c].GetComponent<PlaceholderJuegoPreludiScript>().solucionado = false;
                     iTween.ScaleTo(placeholders[c].gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.15f));
                     bien = false;
@@ -438,13 +442,14 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
                 yield return new WaitForSeconds(0.9f);
             }
         }
-        // The lock is released before the celebration wait, so a tab pressed during those 2.9
-        // seconds starts a new round before the automatic restart.
-        bloqueado = false;
+        // A fully correct set keeps the lock through the 2.9 second celebration wait, so no tab
+        // starts a round that the automatic restart would replace.
+        bloqueado = bien;
         if (bien == true)
         {
             this.superAcierto.Play();
             yield return new WaitForSeconds(2.9f);
+            bloqueado = false;
             // After a fully correct set, a fresh round starts at the same level.
             switch (level)
             {
@@ -454,6 +459,7 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
                 default: break;
             }
         }
+        corrigiendo = false;
     }
     /// <summary>
     /// Shuffles the passed list in place, which also reorders the list stored in the field, and

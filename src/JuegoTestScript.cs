@@ -81,10 +81,8 @@ public class JuegoTestScript : MonoBehaviour {
 		numPregunta.text=(index+1)+".";
 		pregunta.text=(string)preguntas[index]["pregunta"];
 
-		// An empty "sonido" string hides the replay button. Nothing in the shown code turns it
-		// back on for later questions.
-		if (((string)preguntas[index]["sonido"]).Length<1)
-			reproducirBtn.SetActive(false);
+		// An empty "sonido" string hides the replay button; a question with a sound shows it.
+		reproducirBtn.SetActive(((string)preguntas[index]["sonido"]).Length>=1);
 
 
 		// Shuffles which on-screen option shows which answer. Key "op1" always holds the right
@@ -178,8 +176,10 @@ public class JuegoTestScript : MonoBehaviour {
 			siguienteBtn.SetActive(true);
 			preguntasTxt.text=(index+1).ToString()+"/5";
 		}
-		// Locks tocadoOpcion until pintarSiguientePregunta clears it.
+		// Locks tocadoOpcion until pintarSiguientePregunta clears it, and hides the check button so
+		// the answer is scored once.
 		contestado = true;
+		corregirBtn.SetActive(false);
 	}
 
 	public void goBack(){

@@ -61,8 +61,9 @@ public class PaintToolController : MonoBehaviour {
         Application.LoadLevel("MainMenu_scene");
     }
 
-    private List<Vector3> TouchedPoints;
+    private List<Vector3> TouchedPoints = new List<Vector3>();
     IEnumerator PaintBrush() {
+        if (TouchedPoints.Count == 0) { yield break; }
         if (TouchedPoints.Count <= 1) {
             Vector3 ptBrush = TouchedPoints[TouchedPoints.Count - 1];
             Instantiate(Brush, new Vector3(ptBrush.x, ptBrush.y, -1), Quaternion.identity).gameObject.SetActive(true);
@@ -90,15 +91,16 @@ public class PaintToolController : MonoBehaviour {
 
         Color color = new Color(0f, 0f, 255f, 1f);
 
+        if (TouchedPoints.Count == 0) { yield break; }
         if (TouchedPoints.Count <= 1) {
             Vector3 vActual = TouchedPoints[TouchedPoints.Count - 1];
-            texture.SetPixel((int)vActual.y, (int)vActual.x, color);
-            texture.SetPixel((int)vActual.y - 1, (int)vActual.x - 1, color);
-            texture.SetPixel((int)vActual.y + 1, (int)vActual.x + 1, color);
-            texture.SetPixel((int)vActual.y, (int)vActual.x + 1, color);
-            texture.SetPixel((int)vActual.y + 1, (int)vActual.x, color);
-            texture.SetPixel((int)vActual.y - 1, (int)vActual.x, color);
-            texture.SetPixel((int)vActual.y, (int)vActual.x - 1, color);
+            texture.SetPixel((int)vActual.x, (int)vActual.y, color);
+            texture.SetPixel((int)vActual.x - 1, (int)vActual.y - 1, color);
+            texture.SetPixel((int)vActual.x + 1, (int)vActual.y + 1, color);
+            texture.SetPixel((int)vActual.x + 1, (int)vActual.y, color);
+            texture.SetPixel((int)vActual.x, (int)vActual.y + 1, color);
+            texture.SetPixel((int)vActual.x, (int)vActual.y - 1, color);
+            texture.SetPixel((int)vActual.x - 1, (int)vActual.y, color);
 
             texture.Apply();
         } else {
@@ -108,7 +110,7 @@ public class PaintToolController : MonoBehaviour {
 
             for (int i = 0; i < 20; i++) {
                 Vector3 v = Vector3.Lerp(vAnterior, vActual, lerpSteps);
-                texture.SetPixel((int)v.y, (int)v.x, color);
+                texture.SetPixel((int)v.x, (int)v.y, color);
                 texture.Apply();
                 lerpSteps += 0.1f;
             }
@@ -120,6 +122,7 @@ public class PaintToolController : MonoBehaviour {
         Texture2D texture = (Texture2D)Lienzo.GetComponent<Renderer>().material.mainTexture;
         Texture2D texture2 = (Texture2D)Brush.GetComponent<Renderer>().material.mainTexture;
 
+        if (TouchedPoints.Count == 0) { yield break; }
         Vector3 vActual = TouchedPoints[TouchedPoints.Count - 1];
         float size = 10;
 
@@ -135,7 +138,7 @@ public class PaintToolController : MonoBehaviour {
         texture.ReadPixels(new Rect(0, 0, textureWidth, textureHeight), 0, 0, true);
         texture.Apply();
         RenderTexture.active = null;
-        temp.Release();
+        RenderTexture.ReleaseTemporary(temp);
         yield return 0;
     }
 
@@ -153,13 +156,13 @@ public class PaintToolController : MonoBehaviour {
         int i = 0;
 
         if (this.brushSize < 3) {
-            for (int y = 0; y < brushSize; y++) {
+            for (int y = pointY - r; y < pointY - r + brushSize; y++) {
 
-                for (int x = 0; x <= this.brushSize; x++) {
+                for (int x = pointX - r; x < pointX - r + this.brushSize; x++) {
 
-                    if (y >= 0 && y < this.texWidth && x >= 0 && x < this.texHeight) {
+                    if (x >= 0 && x < this.texWidth && y >= 0 && y < this.texHeight) {
 
-                        this.colors32Draw[x * this.texWidth + y] = this.brushColor;
+                        this.colors32Draw[y * this.texWidth + x] = this.brushColor;
                     }
                 }
             }

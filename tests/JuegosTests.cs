@@ -40,7 +40,7 @@ public class JuegosTests : Escenario {
     void Preguntas() {
         StringBuilder plist = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Preguntas</key><array>");
         for (int i = 0; i < 7; i++) {
-            plist.Append("<dict><key>unidad</key><string>" + (i < 6 ? 3 : 4) + "</string><key>pregunta</key><string>P" + i + "</string><key>sonido</key><string></string>");
+            plist.Append("<dict><key>unidad</key><string>" + (i < 6 ? 3 : 4) + "</string><key>pregunta</key><string>P" + i + "</string><key>sonido</key><string>" + (i % 2 == 1 ? "s.mp3" : "") + "</string>");
             for (int o = 1; o <= 4; o++) plist.Append("<key>op" + o + "</key><string>" + (o == 1 ? "bien" : "mal") + o + "</string>");
             plist.Append("</dict>");
         }
@@ -57,11 +57,14 @@ public class JuegosTests : Escenario {
         Assert.Equal("Unitat 3", juego.titulo.text);
         for (int i = 0; i < 5; i++) {
             Assert.NotEqual("P6", juego.pregunta.text);
+            // The replay button follows each question's own sound.
+            Assert.Equal(int.Parse(juego.pregunta.text.Substring(1)) % 2 == 1, juego.reproducirBtn.activeSelf);
             OptionButtonTestScript[] opciones = Todos<OptionButtonTestScript>();
             OptionButtonTestScript correcta = opciones.Single(o => o.isCorrect);
             Assert.Equal("bien1", correcta.contestacion.text);
             juego.tocadoOpcion((i == 1 ? opciones.First(o => !o.isCorrect) : correcta).gameObject);
             juego.comprobar();
+            Assert.False(juego.corregirBtn.activeSelf);
             if (i < 4) {
                 Assert.False(juego.exito.activeSelf);
                 juego.pintarSiguientePregunta();
@@ -117,5 +120,14 @@ public class JuegosTests : Escenario {
         Assert.True(Pintado(10, 10) && Pintado(25, 10) && Pintado(40, 10) && Pintado(100, 100));
         Assert.False(Pintado(70, 55));
         Assert.False(Pintado(25, 30));
+
+        // A brush under 3 pixels paints where it is touched, not at the canvas corner.
+        Engine.Lift();
+        Engine.Frame();
+        pintura.brushSize = 2;
+        Engine.Touch(new Vector2(150, 150));
+        Engine.Frame();
+        Assert.True(Pintado(150, 150));
+        Assert.False(Pintado(0, 1));
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine {
     public class RenderTexture : Texture {
         public static RenderTexture active;
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => throw new NotSupportedException("no renderer");
-        public void Release() => throw new NotSupportedException("no renderer");
+        public static void ReleaseTemporary(RenderTexture temp) => throw new NotSupportedException("no renderer");
     }
 
     public static class Graphics {
