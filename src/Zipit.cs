@@ -221,7 +221,7 @@ public class Zipit : MonoBehaviour {
             return;
         }
 
-        Directory.CreateDirectory(Path.GetDirectoryName(dstPath));
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(dstPath)));
         FileStream streamDst = new FileStream(dstPath,
             FileMode.Create, FileAccess.Write);
 
