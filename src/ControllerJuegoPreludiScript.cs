@@ -382,18 +382,17 @@ public class ControllerJuegoPreludiScript: MonoBehaviour
         }
     }
     /// <summary>
-    /// Accepts points within a quarter of the width on each side of the centre. The names are
-    /// swapped for y: yMin holds centre + height/4 and yMax holds centre − height/4. The test also
-    /// allows 100 extra units above.
+    /// Accepts points within a quarter of the width and of the height on each side of the centre.
+    /// The test also allows 100 extra units above.
     /// </summary>
     bool IsPointInRT(Vector2 point, GameObject aux)
     {
         float xMin = aux.transform.position.x - aux.GetComponent<RectTransform>().rect.width/4;
         float xMax = aux.transform.position.x + aux.GetComponent<RectTransform>().rect.width/4;
-        float yMin = aux.transform.position.y + aux.GetComponent<RectTransform>().rect.height/4;
-        float yMax = aux.transform.position.y - aux.GetComponent<RectTransform>().rect.height/4;
+        float yMax = aux.transform.position.y + aux.GetComponent<RectTransform>().rect.height/4;
+        float yMin = aux.transform.position.y - aux.GetComponent<RectTransform>().rect.height/4;
 
-        if (point.x >= xMin && point.x <= xMax && point.y >= yMax &&point.y <= yMin + 100 )
+        if (point.x >= xMin && point.x <= xMax && point.y >= yMin &&point.y <= yMax + 100 )
             return true;
         return false;
     }

@@ -201,43 +201,43 @@ public class PaintToolController : MonoBehaviour {
 	void Draw(Vector2 point) {
 		int x = (int)((point.x / Lienzo.transform.localScale.x) * this.texWidth);
 		int y = (int)((point.y / Lienzo.transform.localScale.y) * this.texHeight);
-		point = new Vector2((float)x, (float)y);
+		point = new Vector2(x, y);
         Debug.Log("Punto dibujando: " + x + ", " + y);
 		if (this.hasPrevious) {
 			int x1 = (int)previousPoint.x;
 			int y1 = (int)this.previousPoint.y;
-			int yabs = (int)Mathf.Abs(point.x - x1);
-			int xabs = (int)Mathf.Abs(point.y - y1);
-			int dirY = -1;
-			if (x1 < point.x) {
-				dirY = 1;
-			}
+			int xabs = (int)Mathf.Abs(point.x - x1);
+			int yabs = (int)Mathf.Abs(point.y - y1);
 			int dirX = -1;
-			if (y1 < point.y) {
+			if (x1 < point.x) {
 				dirX = 1;
 			}
+			int dirY = -1;
+			if (y1 < point.y) {
+				dirY = 1;
+			}
             if (this.brushSize > 40) {
-                dirY = dirY * (this.brushSize/10);
-                dirX = dirX * (this.brushSize / 10);
+                dirX = dirX * (this.brushSize/10);
+                dirY = dirY * (this.brushSize / 10);
             }
-			int err = yabs - xabs;
+			int err = xabs - yabs;
 			while (true) {
-                this.DrawPoint(new Vector2((float)x1, (float)y1));
+                this.DrawPoint(new Vector2(x1, y1));
 				if (x1 == (int)point.x && y1 == (int)point.y) {
 					break;
 				}
 				int err2 = 2 * err;
-				if (err2 > -xabs) {
-					err -= xabs;
-					x1 += dirY;
-                    if ((dirY > 0 && x1 > (int)point.x) || (dirY < 0 && x1 < (int)point.x)) {
+				if (err2 > -yabs) {
+					err -= yabs;
+					x1 += dirX;
+                    if ((dirX > 0 && x1 > (int)point.x) || (dirX < 0 && x1 < (int)point.x)) {
                         x1 = (int)point.x;
                     }
 				}
-				if (err2 < yabs) {
-					err += yabs;
-					y1 += dirX;
-                    if ((dirX > 0 && y1 > (int)point.y) || (dirX < 0 && y1 < (int)point.y)) {
+				if (err2 < xabs) {
+					err += xabs;
+					y1 += dirY;
+                    if ((dirY > 0 && y1 > (int)point.y) || (dirY < 0 && y1 < (int)point.y)) {
                         y1 = (int)point.y;
                     }
 				}
