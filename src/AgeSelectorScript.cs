@@ -158,9 +158,8 @@ public class AgeSelectorScript : MonoBehaviour {
     }
     string ClearString(string strRaw) {
         string strClean = string.Empty;
-        string strToClean = strRaw;
-        for (int i = 0; i < strToClean.Length; i++) {
-            Char charCurrent = strToClean[i];
+        for (int i = 0; i < strRaw.Length; i++) {
+            Char charCurrent = strRaw[i];
             if (charCurrent != 65027)
                 strClean += charCurrent.ToString();
         }

@@ -39,8 +39,6 @@ public class IndexViewScript : MonoBehaviour
 
         int pageCount = m_Document.GetPageCount();
 
-        int actualPage = GameState.Instance.CurrentPageBookSelected;
-
         // The prefab sits inactive inside the list and serves as a template; its clones are
         // activated and parented beside it.
         m_ThumbnailItemPrefab.gameObject.SetActive(false);

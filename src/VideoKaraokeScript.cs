@@ -116,8 +116,7 @@ public class VideoKaraokeScript : MonoBehaviour {
                 string pistasPath = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["pistas"])[key];
                 string fondosPath = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["fondos"])[key];
 
-                PestanyaVideoKaraokeScript pes = null;
-                pes = GameObject.Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaVideoKaraokeScript>();
+                PestanyaVideoKaraokeScript pes = GameObject.Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaVideoKaraokeScript>();
                 pes.transform.SetParent(pestanyaPrefab.transform.parent, false);
                 pes.gameObject.SetActive(true);
 
@@ -285,7 +284,7 @@ public class VideoKaraokeScript : MonoBehaviour {
             rt.localScale = new Vector3(scaleFinal.x, scaleFinal.y, 1);
 
             RectTransform rt2 = imgVideo.GetComponent<RectTransform>();
-            rt2.sizeDelta = new Vector2((float)placeholder.texture.width, placeholder.texture.height);
+            rt2.sizeDelta = new Vector2(placeholder.texture.width, placeholder.texture.height);
             rt2.localScale = new Vector3(scaleFinal.x, scaleFinal.x, 1);
         }
     }

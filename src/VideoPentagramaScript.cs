@@ -122,8 +122,7 @@ public class VideoPentagramaScript : MonoBehaviour {
             string pistasPath = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["pistas"])[key];
             string fondosPath = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["fondos"])[key];
 
-            PestanyaVideoPentagramaScript pes = null;
-            pes = GameObject.Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaVideoPentagramaScript>();
+            PestanyaVideoPentagramaScript pes = GameObject.Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaVideoPentagramaScript>();
             pes.transform.SetParent(pestanyaPrefab.transform.parent, false);
             pes.gameObject.SetActive(true);
 
@@ -261,7 +260,7 @@ public class VideoPentagramaScript : MonoBehaviour {
             rt.localScale = new Vector3(scaleFinal.x, scaleFinal.y, 1);
 
             RectTransform rt2 = imgVideo.GetComponent<RectTransform>();
-            rt2.sizeDelta = new Vector2((float)placeholder.texture.width, placeholder.texture.height);
+            rt2.sizeDelta = new Vector2(placeholder.texture.width, placeholder.texture.height);
             rt2.localScale = new Vector3(scaleFinal.x, scaleFinal.x, 1);
         }
     }
